@@ -89,7 +89,7 @@ public class BaseScene : MonoBehaviour {
 			{
 				listLivePopup[listLivePopup.Count-1].Close();
 			}
-			else if(Defines.GameData.g_lastScene!=Defines.SCENE.INTRO && scene!=Defines.SCENE.Play)
+			else if(Defines.GameData.g_lastScene!=Defines.SCENE.Intro && scene!=Defines.SCENE.Play)
 			{
 				GoScene(Defines.GameData.g_lastScene);
 			}
@@ -102,10 +102,10 @@ public class BaseScene : MonoBehaviour {
 		{
 			if(atlasTemp.name.Equals(strName)==true) return atlasTemp;
 		}
-		// Loaded atlases are cached by name; a failed load still adds null to the list, so the
-		// next call for that name loads again.
+		// Loaded atlases are cached by name; a failed load is not kept, so the next call for that
+		// name loads again.
 		UIAtlas newAtlas=Resources.Load(string.Format("Atlas/{0}", strName), typeof(UIAtlas)) as UIAtlas;
-		listAtlas.Add(newAtlas);
+		if(newAtlas!=null) listAtlas.Add(newAtlas);
 		return newAtlas;
 	}
 	public void OnExitGame()

@@ -41,6 +41,7 @@ public class MsgPopup : WindowUI {
     public void Awake()
     {
         coll = this.gameObject.GetComponent<BoxCollider>();
+        Init();
     }
 
     public override void Init()

@@ -70,7 +70,7 @@ public class NoticeUI : MonoBehaviour {
     /// </summary>
     IEnumerator Process()
     {
-        if(eType == NOTICE_TYPE.NoticeLink || eType == NOTICE_TYPE.Notice)
+        if(eType == NOTICE_TYPE.NoticeLink || eType == NOTICE_TYPE.NoticeBasic)
         {
             bProgress = true;
 

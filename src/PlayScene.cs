@@ -1396,6 +1396,7 @@ public class PlayScene : BaseScene {
     }
 
     public override void Update() {
+        base.Update();
         UpdateSelectMarker();
 
         if(introArea.activeInHierarchy) {

@@ -50,6 +50,14 @@ using Defines;
     protected UIWidget baseWidget;
 
     /// <summary>
+    /// Called once, when the window first wakes.
+    /// </summary>
+    void Awake()
+    {
+        Init();
+    }
+
+    /// <summary>
     /// Method Init
     /// </summary>
     /// 
@@ -64,7 +72,7 @@ using Defines;
         scaleX      = root.transform.localScale.x;
         scaleY      = root.transform.localScale.y;
         originX     = gameObject.transform.position.x + gameObject.transform.localPosition.x;
-        originY     = gameObject.transform.position.y + gameObject.transform.localPosition.x;
+        originY     = gameObject.transform.position.y + gameObject.transform.localPosition.y;
 
         // Hides the object only if it is active and bInactiveWhenHide is set.
         if (gameObject.activeInHierarchy == false || bInactiveWhenHide == false) return;
