@@ -145,8 +145,8 @@ public static class Host
                 return null;
             }
             case "quit":
+                Application.Quit();
                 Engine.Shutdown();
-                Engine.Print("quit");
                 return null;
         }
         return strUsage;

@@ -50,7 +50,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform;
-        public float distance;
     }
 
     public struct Bounds
@@ -105,7 +104,6 @@ namespace UnityEngine
                 {
                     fNearest = fDistance;
                     hitInfo.transform = collider.transform;
-                    hitInfo.distance = fDistance;
                 }
             }
             return hitInfo.transform != null;

@@ -25,13 +25,6 @@ namespace UnityEngine
             set { SetParent(value); }
         }
 
-        public int childCount { get { return listChildren.Count; } }
-
-        public Transform GetChild(int index)
-        {
-            return listChildren[index];
-        }
-
         internal void Detach()
         {
             if (!ReferenceEquals(mParent, null)) mParent.listChildren.Remove(this);
