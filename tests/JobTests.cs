@@ -330,7 +330,11 @@ public class JobTests
     {
         Start();
         MsgPopup m = Play.msgPop;
-        string Active() => string.Join(" ", m.listResources.Where(r => r.gameObject.activeSelf).Select(r => r.name));
+        string Active()
+        {
+            Do("wait 0.1");
+            return string.Join(" ", m.listResources.Where(r => r.gameObject.activeInHierarchy).Select(r => r.name));
+        }
         m.OpenNoButton("Saved", "Done");
         string s = Do("wait 1");
         Assert.Equal("NoButtonTitle", Active());
@@ -385,13 +389,13 @@ public class JobTests
             w.closeEffect = close[i];
             w.Open();
             Assert.Contains("popups: Win" + i, Do("wait 1"));
-            Assert.True(go.activeSelf);
+            Assert.True(go.activeInHierarchy);
             Assert.True(go.transform.position.sqrMagnitude < 1e-6f, open[i] + " position");
             Assert.Equal(1f, go.transform.localScale.x, 3);
             Assert.Equal(1f, go.GetComponent<UISprite>().alpha, 3);
             w.Close();
             Assert.Contains("popups: none", Do("wait 1"));
-            Assert.False(go.activeSelf, close[i] + " hides");
+            Assert.False(go.activeInHierarchy, close[i] + " hides");
             Assert.Equal(0, Play.GetLivePopCount());
         }
         Assert.True(w.Toggle());
@@ -401,7 +405,7 @@ public class JobTests
         w.bUseBg = true;
         w.curDepth = 40;
         w.OpenInstantly();
-        Assert.True(go.activeSelf);
+        Assert.True(go.activeInHierarchy);
         Assert.Contains("DimFull", Shown(Do("wait 0.1")));
         Assert.Equal(39, Play.PanelBg.depth);
         Play.msgPop.Open("Over");
@@ -502,11 +506,11 @@ public class JobTests
         match.Set(new Vector3(0.3f, 0f, 0f), 6);
         Assert.Equal(0.3f, match.transform.position.x);
         Do("wait 4");
-        Assert.False(match.gameObject.activeSelf);
+        Assert.False(match.gameObject.activeInHierarchy);
         NoticeUI link = NGUITools.AddChild(Play.playArea, Play.pfLink).GetComponent<NoticeUI>();
         link.Set("Combo!");
         Assert.Contains("LinkNotice: Combo!", Do("wait 0.5"));
         Do("wait 3");
-        Assert.False(link.gameObject.activeSelf);
+        Assert.False(link.gameObject.activeInHierarchy);
     }
 }

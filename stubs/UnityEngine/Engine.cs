@@ -45,7 +45,7 @@ namespace UnityEngine
         static int nextScene = -1;
         static bool bBuilding;
 
-        public static int frameCount { get; private set; }
+        static int frameCount;
         public static int sceneIndex { get; private set; } = -1;
         public static bool bQuit { get; internal set; }
 
@@ -180,7 +180,7 @@ namespace UnityEngine
             return !behaviour.bDestroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
         }
 
-        public static void Print(string strLine)
+        internal static void Print(string strLine)
         {
             listOutput.Add(strLine);
         }

@@ -96,7 +96,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return mTransform; } }
-        public bool activeSelf { get { return bActive; } }
 
         public bool activeInHierarchy
         {
