@@ -79,7 +79,7 @@ public static class Host
                 return null;
             case "send":
             {
-                GameObject target = Engine.FindAny(arrWords[1]);
+                GameObject target = Find(arrWords[1]);
                 if (target == null) return "no object " + arrWords[1];
                 string strArg = arrWords.Length > 3 ? string.Join(" ", arrWords.Skip(3)) : null;
                 target.SendMessage(arrWords[2], strArg);
@@ -87,14 +87,14 @@ public static class Host
             }
             case "press":
             {
-                GameObject target = Engine.FindAny(arrWords[1]);
+                GameObject target = Find(arrWords[1]);
                 if (target == null) return "no object " + arrWords[1];
                 target.SendMessage("OnPress");
                 return null;
             }
             case "toggle":
             {
-                GameObject target = Engine.FindAny(arrWords[1]);
+                GameObject target = Find(arrWords[1]);
                 UIToggle toggle = target == null ? null : target.GetComponent<UIToggle>();
                 if (toggle == null) return "no toggle " + arrWords[1];
                 toggle.value = !toggle.value;
@@ -150,6 +150,13 @@ public static class Host
                 return null;
         }
         return strUsage;
+    }
+
+    // An active object first, as GameObject.Find would give; else an inactive one of that name.
+    static GameObject Find(string strName)
+    {
+        GameObject go = GameObject.Find(strName);
+        return go != null ? go : Engine.FindAny(strName);
     }
 
     static void Press()
