@@ -33,9 +33,9 @@ public class NoticeUI : MonoBehaviour {
             if (UITweener.current != null)
                 UITweener.current.ResetToBeginning();
 
-            // For linked notices a running animation is left alone; only idle ones have old
-            // coroutines stopped before restarting.
-            if (!bProgress)
+            // For linked notices a running animation is stopped before restarting, so only one
+            // runs at a time.
+            if (bProgress)
                 this.StopAllCoroutines();
 
             this.StartCoroutine(Process());
@@ -48,9 +48,12 @@ public class NoticeUI : MonoBehaviour {
 
     public void Set(string strNotice)
     {
+        gameObject.SetActive(true);
         lbBase.alpha = 1f;
         lbBase.text = strNotice;
 
+        if (bProgress)
+            this.StopAllCoroutines();
         this.StartCoroutine(Process());
     }
 

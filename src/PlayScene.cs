@@ -172,6 +172,8 @@ public class PlayScene : BaseScene {
             default: break;
             case 1:
                 spTutoSpot2.gameObject.SetActive(false);
+                // Drops the resume that ResetGame scheduled, so input stays blocked until stage 3.
+                CancelInvoke(strResume);
                 bBlockInput = true;
                 RemoveAllDice();
                 // Builds a fixed layout for the lesson. The dice at 2 and 7 are selected first, so
@@ -413,8 +415,8 @@ public class PlayScene : BaseScene {
             if (GetLivePopCount() > 0) {
                 CloseAllPopup();
             }
-            Defines.MyProfile.profile.bestScore = totalScore;
-            PlayerPrefs.SetInt(Defines.GameData.gIdiom.strScore, totalScore);
+            Defines.MyProfile.profile.bestScore = Mathf.Max(Defines.MyProfile.profile.bestScore, totalScore);
+            PlayerPrefs.SetInt(Defines.GameData.gIdiom.strScore, Defines.MyProfile.profile.bestScore);
             PlayerPrefs.Save();
             ResetGame();
         } else if (Social.localUser.authenticated) {
@@ -423,8 +425,8 @@ public class PlayScene : BaseScene {
                     if (GetLivePopCount() > 0) {
                         CloseAllPopup();
                     }
-                    Defines.MyProfile.profile.bestScore = totalScore;
-                    PlayerPrefs.SetInt(Defines.GameData.gIdiom.strScore, totalScore);
+                    Defines.MyProfile.profile.bestScore = Mathf.Max(Defines.MyProfile.profile.bestScore, totalScore);
+                    PlayerPrefs.SetInt(Defines.GameData.gIdiom.strScore, Defines.MyProfile.profile.bestScore);
                     PlayerPrefs.Save();
                     ResetGame();
                 } else {
@@ -437,8 +439,8 @@ public class PlayScene : BaseScene {
                     OnNewGame();
                 } else {
                     Notice("Update score successfully.");
-                    Defines.MyProfile.profile.bestScore = totalScore;
-                    PlayerPrefs.SetInt(Defines.GameData.gIdiom.strScore, totalScore);
+                    Defines.MyProfile.profile.bestScore = Mathf.Max(Defines.MyProfile.profile.bestScore, totalScore);
+                    PlayerPrefs.SetInt(Defines.GameData.gIdiom.strScore, Defines.MyProfile.profile.bestScore);
                     PlayerPrefs.Save();
                     ResetGame();
                 }
@@ -953,6 +955,7 @@ public class PlayScene : BaseScene {
             int highestLv = selectedDice.level;
             foreach(int item in listChainedIdx) {
                 score += listFloor[item].curDice.level * 10;
+                highestLv = Mathf.Max(highestLv, listFloor[item].curDice.level);
                 vTemp = selectedDice.gameObject.transform.position;
                 vTemp.z = boardHeight;
                 // Matched dice shrink and slide onto the selected die over 0.3 s. The two waits

@@ -126,7 +126,8 @@ using Defines;
 
         // Runs on the current scene, because deactivating this object would stop a coroutine
         // started on it.
-        GameData.g_curScene.StartCoroutine(ProcessClose());
+        ieClose = ProcessClose();
+        GameData.g_curScene.StartCoroutine(ieClose);
     }
 
 
@@ -138,7 +139,8 @@ using Defines;
     {
         gameObject.SetActive(true);
 
-        GameData.g_curScene.StartCoroutine(ProcessOpen());
+        ieOpen = ProcessOpen();
+        GameData.g_curScene.StartCoroutine(ieOpen);
     }
 
     /// <summary>
@@ -169,7 +171,7 @@ using Defines;
         yield return new WaitForSeconds(0.01f);
 
         // process Close stop
-        GameData.g_curScene.StopCoroutine(ProcessClose());
+        GameData.g_curScene.StopCoroutine(ieClose);
 
          // Ui type 처리.
         switch (openEffect)
@@ -310,7 +312,7 @@ using Defines;
     /// </summary>
     public void OpenInstantly()
     {
-        GameData.g_curScene.StopCoroutine(ProcessClose());
+        GameData.g_curScene.StopCoroutine(ieClose);
         gameObject.SetActive(true);
 
         GameData.g_curScene.AddPopup(this);
@@ -335,7 +337,7 @@ using Defines;
     /// 
     IEnumerator ProcessClose()
     {
-        GameData.g_curScene.StopCoroutine(ProcessOpen());
+        GameData.g_curScene.StopCoroutine(ieOpen);
 		bOpened = false;
 
 		switch (closeEffect)

@@ -53,6 +53,7 @@ public class JobTests
         Assert.Equal(". . [6] . . . . . . . . 1 . 3 . 2 . 2 . 4 . . . . .", string.Join(" ", Board(s)));
         Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
         Assert.Contains("TutoDescText: Check the top number.", Do("press TutoTitle", "wait 1"));
+        Assert.Equal("[6]", Board(Do("tap 3", "wait 1"))[2]);
         Assert.Contains("Choose and roll a dice to match", Do("press TutoDesc", "wait 1"));
         s = Do("drag 2 12", "wait 3");
         Assert.Contains("Score: Score : 270", s);
@@ -186,6 +187,10 @@ public class JobTests
         Assert.Equal(300, MyProfile.profile.bestScore);
         Assert.Contains("Score: Score : 0\n", s);
         Assert.Equal(3, Board(s).Count(c => c != "."));
+        Play.totalScore = 100;
+        Do("send PlayScene OnNewGame", "wait 1");
+        Assert.Equal(300, PlayerPrefs.GetInt("BestScore"));
+        Assert.Equal(300, MyProfile.profile.bestScore);
         Assert.Equal(0, Count("leaderboard"));
         Start("--device", "--offline");
         PlayGamesPlatform.bSignInAllowed = true;
@@ -401,6 +406,26 @@ public class JobTests
         Assert.True(w.Toggle());
         Assert.False(w.Toggle());
         Assert.Contains("popups: none", Do("wait 1"));
+        // An open stops a running close, and a close a running open.
+        w.Open();
+        Do("wait 1", "send Win7 Close", "wait 0.1", "send Win7 Open");
+        Assert.Contains("popups: Win7", Do("wait 1"));
+        Assert.True(go.activeInHierarchy);
+        Do("send Win7 Close", "wait 0.1", "send Win7 OpenInstantly");
+        Assert.Contains("popups: Win7", Do("wait 1"));
+        Assert.True(go.activeInHierarchy);
+        w.closeEffect = UIEffect.None;
+        Do("send Win7 Close", "wait 1", "send Win7 Open", "send Win7 Close");
+        Assert.Contains("popups: none", Do("wait 1"));
+        Assert.False(go.activeInHierarchy);
+        GameObject side = new GameObject("Side");
+        side.AddComponent<UISprite>();
+        side.transform.position = new Vector3(0.2f, 0f, 0f);
+        WindowUI sideWin = side.AddComponent<WindowUI>();
+        sideWin.openEffect = UIEffect.LToR;
+        sideWin.Open();
+        Do("wait 1");
+        Assert.Equal(0f, side.transform.position.y, 3);
         w.bCloseOnTouch = true;
         w.bUseBg = true;
         w.curDepth = 40;
@@ -512,5 +537,13 @@ public class JobTests
         Assert.Contains("LinkNotice: Combo!", Do("wait 0.5"));
         Do("wait 3");
         Assert.False(link.gameObject.activeInHierarchy);
+        link.Set("Again!");
+        Assert.Contains("LinkNotice: Again!", Do("wait 0.5"));
+        Play.Notice(NOTICE_TYPE.NoticeLink, 2);
+        Do("wait 1");
+        Play.Notice(NOTICE_TYPE.NoticeLink, 3);
+        Assert.Contains("Number: 3", Do("wait 2.3"));
+        Do("wait 1");
+        Assert.DoesNotContain("Number: 3", Do("wait 0.1"));
     }
 }

@@ -176,9 +176,10 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
+        // A null routine stops nothing.
         public void StopCoroutine(IEnumerator routine)
         {
-            Engine.StopCoroutines(this, routine);
+            if (routine != null) Engine.StopCoroutines(this, routine);
         }
 
         public void StopAllCoroutines()
