@@ -93,7 +93,7 @@ public class IntroScene : BaseScene
 	public void GoSocialLogIn()
 	{
 		Pause();
-		Social.localUser.Authenticate(new System.Action<bool, string>((bool success, string strErr) => {
+		Social.localUser.Authenticate((bool success, string strErr) => {
 			Resume();
 			
 			if(success==true)
@@ -104,6 +104,6 @@ public class IntroScene : BaseScene
 			{
 				AddDebugLine(Social.localUser.state.ToString());
 			}
-		}));
+		});
 	}
 }

@@ -260,11 +260,11 @@ public class MsgPopup : WindowUI {
             float scale = 1f;
             if (res.spIcon.width > res.spIcon.height)
             {
-                scale = 100f / (float)res.spIcon.width;
+                scale = 100f / res.spIcon.width;
             }
             else
             {
-                scale = 100f / (float)res.spIcon.height;
+                scale = 100f / res.spIcon.height;
             }
 
             res.spIcon.width = (int)(res.spIcon.width * scale);

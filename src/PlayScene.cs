@@ -178,7 +178,7 @@ public class PlayScene : BaseScene {
                 RemoveAllDice();
                 // Builds a fixed layout for the lesson. The dice at 2 and 7 are selected first, so
                 // the scripted neighbours around 12 line up with the hints.
-                AddDice(6, 2); ;
+                AddDice(6, 2);
                 SelectDice(listFloor[2].curDice);
                 AddDice(1, 11);
                 AddDice(2, 17);
@@ -991,7 +991,7 @@ public class PlayScene : BaseScene {
             }
             // Example: a level-1 die with two level-1 neighbours scores 30 * (1 + 0.5 * 1) = 45.
             float bonusRate = basicMatchBonus + (matchBonus * (listChainedIdx.Count - 1));
-            score = (int)Mathf.RoundToInt(score * bonusRate);
+            score = Mathf.RoundToInt(score * bonusRate);
 
             accumScore += score;
             listChainedIdx.Clear();
@@ -1018,7 +1018,7 @@ public class PlayScene : BaseScene {
             }
             // The turn total is multiplied by the number of merges. For example, 45 and then 60
             // from 2 merges gives 105 * 2 = 210.
-            accumScore *= (1 + Mathf.RoundToInt(chainCount - 1));
+            accumScore *= chainCount;
             AddScore(accumScore);
             if (accumScore > turnHighScore) {
                 turnHighScore = accumScore;
@@ -1081,7 +1081,7 @@ public class PlayScene : BaseScene {
         // pick it.
         listEmptyIdx.Remove(idx);
 
-        GameObject obj = Instantiate(pfDice) as GameObject;
+        GameObject obj = Instantiate(pfDice);
         vTemp = floor.gameObject.transform.position;
         vTemp.z = -5;
         obj.transform.position = vTemp;
@@ -1385,8 +1385,8 @@ public class PlayScene : BaseScene {
         if (objSelectMarker.activeInHierarchy && selectedDice != null) {
             vTemp = camUI.ScreenToWorldPoint(cam3D.WorldToScreenPoint(listFloor[selectedDice.boardIdx].gameObject.transform.position));
             int boardIdx = selectedDice.boardIdx;
-            int boardRow = (int)boardIdx / boardSize;
-            int boardColumn = (int)boardIdx % boardSize;
+            int boardRow = boardIdx / boardSize;
+            int boardColumn = boardIdx % boardSize;
 
             vTemp.x -= 0.018f;
             vTemp.x += boardColumn * 0.009f;
