@@ -434,7 +434,6 @@ public class BaseScene : MonoBehaviour {
 		yield return www;
 		if(www.error != null) // error
 		{
-			string str=www.text;
 			Debug.Log(www.error);
 		}
 		else // success

@@ -840,7 +840,6 @@ public class PlayScene : BaseScene {
 
         int getIdx = Random.Range(0, listEmptyIdx.Count);
         getIdx = listEmptyIdx[getIdx];
-        Floor floor = listFloor[getIdx];
         listEmptyIdx.Remove(getIdx);
         return getIdx;
     }
@@ -1290,8 +1289,6 @@ public class PlayScene : BaseScene {
 
                                 m_lastPos2d.x = m_pos2d.x;
                                 m_lastPos2d.y = m_pos2d.y;
-                                float dragSumX = Mathf.Abs(deltaDragX);
-                                float dragSumY = Mathf.Abs(deltaDragY);
 
                                 ProcessTouchEnd();
                             }
