@@ -6,12 +6,12 @@ using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
-using static G;
+using static HostDriver;
 
 public class JobTests
 {
     [Fact]
-    public void J01_IntroSignsInShowsLogoAndLoadsPlay()
+    public void IntroSignsInShowsLogoAndLoadsPlay()
     {
         Assert.StartsWith("== scene 0", Boot());
         string s = Do("wait 0.5");
@@ -25,7 +25,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J02_StartBuildsBoardAndDeploysThreeDice()
+    public void StartBuildsBoardAndDeploysThreeDice()
     {
         Boot();
         PlayerPrefs.SetInt("Tutorial", 1);
@@ -45,7 +45,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J03_TutorialRunsItsStagesOnce()
+    public void TutorialRunsItsStagesOnce()
     {
         Boot();
         string s = Do("wait 6", "send PlayScene OnStartPlay", "wait 1");
@@ -74,7 +74,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J04_TapSelectsADieOutsideTheTutorial()
+    public void TapSelectsADieOutsideTheTutorial()
     {
         Start();
         Layout(2, 0, 5, 24);
@@ -89,7 +89,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J05_DragRollsCellByCellAndEndsTheTurn()
+    public void DragRollsCellByCellAndEndsTheTurn()
     {
         Start();
         Layout(1, 10);
@@ -103,7 +103,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J06_TapNextToTheDiePushesItAndStartsTheCooldown()
+    public void TapNextToTheDiePushesItAndStartsTheCooldown()
     {
         Start();
         Assert.Contains("PushIcon[button_push_yellow]", Layout(4, 12));
@@ -116,7 +116,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J07_ChainsMergeScoreAndVibrateOnADevice()
+    public void ChainsMergeScoreAndVibrateOnADevice()
     {
         Tutorial("--device");
         Do("send PlayScene OnOption", "wait 1", "toggle VibeToggle", "send OptionPopup Close", "wait 1");
@@ -130,7 +130,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J08_FillingTheLastCellOpensGameOver()
+    public void FillingTheLastCellOpensGameOver()
     {
         Start();
         Layout(new[] { 1, 23 }.Concat(Enumerable.Range(0, 23).SelectMany(i => new[] { 1, i })).ToArray());
@@ -152,7 +152,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J09_AdContinueFreesTheCentreOrGivesANotice()
+    public void AdContinueFreesTheCentreOrGivesANotice()
     {
         Start();
         Layout(Enumerable.Range(0, 25).SelectMany(i => new[] { 1, (i + 12) % 25 }).ToArray());
@@ -178,7 +178,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_NewGameKeepsTheScoreAsBest()
+    public void NewGameKeepsTheScoreAsBest()
     {
         Start();
         Play.totalScore = 300;
@@ -203,7 +203,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_OptionsShowSettingsSaveTogglesAndResume()
+    public void OptionsShowSettingsSaveTogglesAndResume()
     {
         Start();
         PlayerPrefs.SetInt("BestScore", 88);
@@ -224,7 +224,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_HowToPlayTurnsPagesAndMovesTheDot()
+    public void HowToPlayTurnsPagesAndMovesTheDot()
     {
         Start();
         string s = Do("send PlayScene OnHowToPlay", "wait 1");
@@ -239,7 +239,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_LeaderboardSignsInFirstOrGivesANotice()
+    public void LeaderboardSignsInFirstOrGivesANotice()
     {
         Start("--offline");
         Do("send PlayScene OnScoreBoard", "wait 0.5");
@@ -256,7 +256,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_RatingOpensTheStoreAndResets()
+    public void RatingOpensTheStoreAndResets()
     {
         Start();
         Layout(3, 12);
@@ -270,7 +270,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_BackClosesTheTopPopupAndStaysInTheScene()
+    public void BackClosesTheTopPopupAndStaysInTheScene()
     {
         Boot();
         PlayerPrefs.SetInt("Tutorial", 1);
@@ -288,7 +288,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_EditorKeysStepRollPushAndDrop()
+    public void EditorKeysStepRollPushAndDrop()
     {
         Tutorial();
         Assert.Contains("TutoDescText: When matched, one dice disappear", Do("key W", "wait 0.5"));
@@ -309,7 +309,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J17_SettingsBestScoreAndTutorialFlagSurviveARestart()
+    public void SettingsBestScoreAndTutorialFlagSurviveARestart()
     {
         Boot();
         string dir = Dir;
@@ -331,7 +331,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J18_MsgPopupShowsOneLayoutPerCallAndCloses()
+    public void MsgPopupShowsOneLayoutPerCallAndCloses()
     {
         Start();
         MsgPopup m = Play.msgPop;
@@ -378,7 +378,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J19_WindowsOpenAndCloseWithEveryEffectAndDimUnderTheTop()
+    public void WindowsOpenAndCloseWithEveryEffectAndDimUnderTheTop()
     {
         Start();
         GameObject go = null;
@@ -446,7 +446,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J20_SceneServices()
+    public void SceneServices()
     {
         Start();
         PlayScene p = Play;
@@ -497,7 +497,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J21_BasePopupSetsLabelsAndButtonsByIndex()
+    public void BasePopupSetsLabelsAndButtonsByIndex()
     {
         Start();
         BasePopup pop = new GameObject("Shop").AddComponent<BasePopup>();
@@ -518,7 +518,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J22_NoticeClampsToTheEdgesAndEndsHidden()
+    public void NoticeClampsToTheEdgesAndEndsHidden()
     {
         Start();
         float scale = GameData.g_PlayData.scaleX;

@@ -3,7 +3,7 @@ using System.Linq;
 using Defines;
 using UnityEngine;
 using Xunit;
-using static G;
+using static HostDriver;
 
 public class RuleTests
 {

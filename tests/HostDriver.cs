@@ -7,7 +7,7 @@ using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
-static class G
+static class HostDriver
 {
     public static string Dir, Log;
 
